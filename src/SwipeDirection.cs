@@ -1,0 +1,1 @@
+public enum SwipeDirection { None, Left, Right, Up, Down }
