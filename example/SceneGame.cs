@@ -54,7 +54,7 @@ public static partial class Scenes
                 Esc("Vacio", 0, 0, 0, 0, new Color(0.6f, 0.6f, 0.6f)),
                 Esc("Bosque", 40, 50, 0, 0.6f, new Color(0.3f, 0.6f, 0.3f)),
                 Esc("Nieve", 30, 0, 2, 0.6f, new Color(0.9f, 0.9f, 1f)),
-                Esc("Desierto", 10, 2000, 0, 0.6f, new Color(0.9f, 0.7f, 0.4f)) },
+                Esc("Desierto", 5, 2000, 0, 0.6f, new Color(0.9f, 0.7f, 0.4f)) },
             MaterialSuelo = Mat("floor"), MaterialPared = Mat("wall"), MaterialBase = Mat("base")
         };
 

@@ -29,9 +29,10 @@ public class BotonChallenge : MonoBehaviour {
     /// network, or the challenge video is not ready.
     /// </summary>
     void Check() {
-        if (!start) return;
-
+        // Set before the guard: Banners reads the instance as soon as it shows the challenge banner.
         if (instance == null) instance = this;
+
+        if (!start) return;
 
         if (Shop.instance.ownedNbr == Shop.instance.characters.Count) {
             gameObject.SetActive(false);

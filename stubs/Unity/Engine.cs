@@ -36,10 +36,11 @@ namespace UnityEngine
             return op;
         }
 
+        // As a single-mode load does: the scene objects there were (not prefabs) are destroyed first.
         static void Unload()
         {
             foreach (var g in objects.ToArray())
-                if (!g.destroyed && g.transform.parent is null && !g.isPrefab && !g.keep) Kill(g);
+                if (!g.destroyed && g.transform.parent is null && !g.isPrefab) Kill(g);
         }
 
         public static void MarkPrefab(GameObject go) { go.prefab = true; Refresh(go); }
@@ -109,15 +110,15 @@ namespace UnityEngine
             if (methods.TryGetValue((type, name), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(Behaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0);
             return methods[(type, name)] = m;
         }
 
-        internal static object Call(Behaviour b, string name, object arg = null)
+        internal static object Call(Behaviour b, string name)
         {
             var m = Find(b.GetType(), name);
             if (m == null) return null;
-            try { return m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { return m.Invoke(b, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
 

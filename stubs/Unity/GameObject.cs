@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new List<Component>();
         bool _active = true;
-        internal bool prefab, keep;
+        internal bool prefab;
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }
@@ -59,12 +59,11 @@ namespace UnityEngine
             Walk(this);
             return r.ToArray();
         }
-        public T GetComponentInParent<T>() { for (var t = transform; !(t is null); t = t.parent) { var c = t.go.GetComponent<T>(); if (c != null) return c; } return default; }
 
-        // Calls the named method (any visibility, no arguments or one) on every MonoBehaviour of this object.
-        public void SendMessage(string methodName, object value = null)
+        // Calls the named method (any visibility, no arguments) on every MonoBehaviour of this object.
+        public void SendMessage(string methodName)
         {
-            foreach (var c in comps.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Engine.Call(mb, methodName, value);
+            foreach (var c in comps.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Engine.Call(mb, methodName);
         }
     }
 
@@ -79,8 +78,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
+        public void SendMessage(string methodName) => go.SendMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -126,12 +124,9 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.stack.Contains(routine)) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, time = Time.time + time, frame = Time.frameCount });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(p => p.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(p => p.owner == this && p.method == methodName);
     }
 
     public class Transform : Component, IEnumerable
@@ -163,7 +158,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public Transform root => _parent is null ? this : _parent.root;
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {

@@ -25,9 +25,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static void Destroy(Object obj, float t = 0) { if (!(obj is null)) Engine.QueueDestroy(obj, t); }
-        public static void DontDestroyOnLoad(Object obj) { if ((obj as GameObject ?? (obj as Component)?.gameObject) is GameObject g) g.transform.root.gameObject.keep = true; }
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll<T>(false);
-        public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
