@@ -29,6 +29,8 @@ public class MusicController : MonoBehaviour {
 
     public static void PlayMain()
     {
+        // A fade still running from the last change would fight this one.
+        instance.StopAllCoroutines();
         instance.StartCoroutine(instance.CO_PlayMain());
     }
 
@@ -62,6 +64,7 @@ public class MusicController : MonoBehaviour {
 
     public static void Stop()
     {
+        instance.StopAllCoroutines();
         instance.aus.pitch = 1f;
         if (instance.aus.isPlaying)
             instance.aus.Stop();

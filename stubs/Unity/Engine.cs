@@ -50,7 +50,7 @@ namespace UnityEngine
             foreach (var g in objects) foreach (var c in g.comps) c.destroyed = g.destroyed = true;
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
             Time.frameCount = 0; Time.time = Time.deltaTime = 0;
-            Animator.animating.Clear(); Graphic.dirty.Clear(); AudioSource.played.Clear(); ScreenCapture.pending.Clear();
+            Animator.animating.Clear(); Graphic.dirty.Clear(); Graphic.defaultMaterial = null; AudioSource.played.Clear(); ScreenCapture.pending.Clear();
             Input.Reset();
         }
 

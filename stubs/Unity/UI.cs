@@ -73,7 +73,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         internal static readonly List<Graphic> dirty = new List<Graphic>();
-        static Material defaultMaterial;
+        internal static Material defaultMaterial;
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Material m_Material;
         [NonSerialized] public List<UIVertex> vertices = new List<UIVertex>();
