@@ -376,15 +376,14 @@ public class GameController : MonoBehaviour
         LoadLocal();
         escenarios.Start();
 
-        // Runs before the HasKey check, and totalSesiones writes "sesiones", so the check below is
-        // false even on the first launch.
-        this.totalSesiones++;
         Traduccion.ChangeLang();
         
+        // Checked before totalSesiones writes "sesiones", so a first launch opens the options.
         if (!PlayerPrefs.HasKey("sesiones"))
         {
                 InterfaceControl.instance.ToogleOptions();
         }
+        this.totalSesiones++;
         InterfaceControl.instance.MainMenu(true);
         lineaRecord.position = new Vector3(lineaRecord.position.x, this.maxAltura * ArrayControl.instance.distanciaAgarres.y, lineaRecord.position.z);
 

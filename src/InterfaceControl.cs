@@ -136,6 +136,10 @@ public class InterfaceControl : MonoBehaviour
     public void OpenMapas()
     {
         Ocultar(true);
+        // The new-map banner and the pulse that CheckUnlock keeps up end once the maps are seen.
+        GameController.instance.b_escenario = false;
+        GameController.instance.bannerEscenario.SetActive(false);
+        GameController.instance.botonMapas.pulse = false;
         mapas.SetActive(true);
     }
 

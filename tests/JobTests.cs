@@ -256,7 +256,8 @@ public class JobTests : GameTest
     public void Options_LanguageKeptAcrossLaunches()
     {
         Start();
-        string s = Run("press Options", "press Spanish") + Scr;
+        Assert.Contains("OptionsTitle: OPTIONS", Scr);
+        string s = Run("press Spanish") + Scr;
         Assert.Contains("PlayLabel: JUGAR", s);
         Assert.Contains("OptionsTitle: OPCIONES", s);
         Assert.Equal("s:Spanish", Pref("lang"));
@@ -350,7 +351,7 @@ public class JobTests : GameTest
         Assert.Equal(36, title.vertices.Count);
         float narrow = title.vertices.Max(v => v.position.x) - title.vertices.Min(v => v.position.x);
         Assert.True(wide - narrow > 5 * 12 * 80 / 100f);
-        Run("press Options", "press Spanish");
+        Run("press Spanish");
         Assert.Equal(8 * 6, title.vertices.Count);
     }
 

@@ -144,6 +144,7 @@ public class RuleTests : GameTest
         Miss();
         Menu();
         Assert.Contains("NewMapText: New map unlocked!", Scr);
+        Assert.DoesNotContain("NewMapText", Run("press NewMap", "press CloseMaps") + Scr);
         Assert.Equal("i:1", Pref("es_Bosque"));
         Assert.Contains("map unlock Bosque", ServerLog);
     }
