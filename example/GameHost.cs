@@ -30,11 +30,6 @@ public class GameHost
     bool held;
     Vector2 pointer;
 
-    public static GameHost Start(Options options, Action<string> output = null)
-    {
-        return new GameHost(options, output);
-    }
-
     // A fresh game in this process: the engine, the services and the game's statics start over.
     public GameHost(Options options, Action<string> output = null)
     {
