@@ -52,17 +52,6 @@ public class GameServer
         get { lock (log) return new List<string>(log); }
     }
 
-    // Returns the lines logged since the last call and forgets them.
-    public string[] TakeLog()
-    {
-        lock (log)
-        {
-            string[] lines = log.ToArray();
-            log.Clear();
-            return lines;
-        }
-    }
-
     static double Now()
     {
         return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;

@@ -14,7 +14,6 @@ namespace UnityEngine.Purchasing
     {
         public string productId;
         public UnityEvent<Product> onPurchaseComplete = new UnityEvent<Product>();
-        public UnityEvent<Product> onPurchaseFailed = new UnityEvent<Product>();
 
         void Awake()
         {
@@ -25,7 +24,6 @@ namespace UnityEngine.Purchasing
         public void PurchaseProduct()
         {
             Engine.Log("Store: purchase of " + productId + " not paid");
-            onPurchaseFailed.Invoke(new Product { id = productId });
         }
 
         // Tests only: the store reports this product paid, with the given receipt.

@@ -8,7 +8,7 @@ namespace UnityEngine.Purchasing.Security
         public IAPSecurityException(string message) : base(message) { }
     }
 
-    public enum GooglePurchaseState { Purchased, Cancelled, Refunded }
+    public enum GooglePurchaseState { Purchased }
 
     public interface IPurchaseReceipt
     {

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         [SerializeField] Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
         [SerializeField] float m_Speed = 1;
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly HashSet<string> triggers = new HashSet<string>();
         List<(string method, float delay)> pending = new List<(string, float)>();
         float clock;
@@ -30,8 +29,7 @@ namespace UnityEngine
             if (pending.Count > 0 && !animating.Contains(this)) animating.Add(this);
         }
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
+        public void SetFloat(string name, float value) { }
         void OnDisable() { pending.Clear(); triggers.Clear(); }
 
         internal static void Tick()
@@ -85,11 +83,10 @@ namespace UnityEngine
         public Sprite(string name) { this.name = name; }
     }
 
-    // Properties are kept in dictionaries.
+    // Colours and texture offsets are kept in dictionaries; floats are not kept (no shader reads them).
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Material() { }
         public Material(string name) { this.name = name; }
@@ -97,15 +94,13 @@ namespace UnityEngine
         {
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
         internal override Object CloneAsset() => new Material(this);
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string n, Color c) => colors[n] = c;
         public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : Color.white;
-        public void SetFloat(string n, float v) => floats[n] = v;
-        public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0;
+        public void SetFloat(string n, float v) { }
         public void SetTextureOffset(string n, Vector2 v) => offsets[n] = v;
         public Vector2 GetTextureOffset(string n) => offsets.TryGetValue(n, out var v) ? v : Vector2.zero;
     }
@@ -114,7 +109,6 @@ namespace UnityEngine
     {
         [SerializeField] Material m_Material;
         bool instanced;
-        [field: SerializeField] public bool enabled { get; set; } = true;
         public Material sharedMaterial { get => m_Material; set { m_Material = value; instanced = false; } }
         // Like Unity, the first read gives this renderer its own copy of the shared material.
         public Material material
@@ -125,19 +119,18 @@ namespace UnityEngine
     }
     public class MeshRenderer : Renderer { }
 
-    // No physics: forces are only recorded.
+    // No physics: forces are ignored.
     public class Rigidbody : Component
     {
         [field: SerializeField] public bool isKinematic { get; set; }
-        public int explosions { get; private set; }
-        public void AddExplosionForce(float force, Vector3 position, float radius) => explosions++;
+        public void AddExplosionForce(float force, Vector3 position, float radius) { }
     }
 
+    // No rendering: nothing is emitted.
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     // A plain invertible perspective mapping looking along +z from the camera's position (rotation ignored).

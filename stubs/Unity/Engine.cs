@@ -157,7 +157,6 @@ namespace UnityEngine
                     WaitForSeconds _ => Time.time >= c.until - 1e-5f,
                     Coroutine o => o.done,
                     AsyncOperation op => op.isDone,
-                    CustomYieldInstruction y => !y.keepWaiting,
                     _ => true
                 };
                 if (ready) Advance(c);
@@ -232,19 +231,11 @@ namespace UnityEngine
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
         public virtual float progress { get; internal set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { progress = 1; isDone = true; completed?.Invoke(this); }
+        internal void Complete() { progress = 1; isDone = true; }
     }
 
     public static class Debug
@@ -266,6 +257,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadAsync(sceneBuildIndex);
-        public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent is null || transform.parent.go.activeInHierarchy);
         internal bool isPrefab => prefab || (!(transform.parent is null) && transform.parent.go.isPrefab);
@@ -74,11 +73,8 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -123,7 +119,6 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, time = Time.time + time, frame = Time.frameCount });
@@ -158,7 +153,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, _parent)) return;

@@ -27,15 +27,12 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0) { if (!(obj is null)) Engine.QueueDestroy(obj, t); }
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll<T>(false);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         internal virtual Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
-        static Object Clone(Object original, Transform parent, bool stays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent)
         {
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -47,12 +44,7 @@ namespace UnityEngine
             foreach (var (s, d) in pairs) CopyFields(s, d, map, 0);
             Transform st = src.transform, rt = root.transform;
             if (parent is null) { rt.localPosition = st.position; rt.localRotation = st.rotation; }
-            else
-            {
-                rt.SetParent(parent, false);
-                if (stays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
-            if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
+            else rt.SetParent(parent, false);
             root.SetActive(src.activeSelf);
             return (Object)map[original];
         }
@@ -117,15 +109,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public class SpaceAttribute : PropertyAttribute { }
     public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
     public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    public class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English, Spanish, French, German, Italian, Portuguese, Unknown }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { English, Spanish }
 
     public static class Application
     {
@@ -34,15 +34,13 @@ namespace UnityEngine
 
     public static class SleepTimeout { public const int NeverSleep = -1; }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -61,7 +59,7 @@ namespace UnityEngine
         internal static void Reset() { simHeld = held = wasHeld = false; simPos = Vector2.zero; mousePosition = Vector3.zero; touches = new Touch[0]; }
     }
 
-    // Kept in persistentDataPath/prefs.txt, one "key=type:value" a line (i int, f float, s string), written on every change.
+    // Kept in persistentDataPath/prefs.txt, one "key=type:value" a line (i int, s string), written on every change.
     public static class PlayerPrefs
     {
         static Dictionary<string, string> data;
@@ -89,10 +87,8 @@ namespace UnityEngine
         static string Get(string key, char type) => D.TryGetValue(key, out var v) && v.Length > 1 && v[0] == type ? v.Substring(2) : null;
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static bool HasKey(string key) => D.ContainsKey(key);
         public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }

@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public float alpha { get; set; } = 1;
         [field: SerializeField] public bool interactable { get; set; } = true;
-        [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
     }
 }
 
@@ -33,8 +32,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
     }
 
@@ -43,8 +40,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in m_Calls.ToArray()) c(arg0); }
     }
 }
@@ -60,7 +55,6 @@ namespace UnityEngine.UI
     public class VertexHelper : IDisposable
     {
         readonly List<UIVertex> stream = new List<UIVertex>();
-        public int currentVertCount => stream.Count;
         public void Clear() => stream.Clear();
         public void GetUIVertexStream(List<UIVertex> output) { output.Clear(); output.AddRange(stream); }
         public void AddUIVertexTriangleStream(List<UIVertex> verts) => stream.AddRange(verts);
@@ -160,24 +154,9 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
-        [field: SerializeField] public float minValue { get; set; }
         [field: SerializeField] public float maxValue { get; set; } = 1;
-        [field: SerializeField] public bool wholeNumbers { get; set; }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, 0, maxValue); }
     }
 
     public class ScrollRect : UIBehaviour

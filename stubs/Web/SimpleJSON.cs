@@ -47,8 +47,6 @@ namespace SimpleJSON
         }
 
         public int AsInt { get { return (int)AsDouble; } }
-
-        public override string ToString() { return exists ? element.GetRawText() : ""; }
     }
 
     public static class JSON

@@ -8,7 +8,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
+        public enum Result { Success, ConnectionError, ProtocolError }
 
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         static readonly List<Task> pending = new List<Task>();
