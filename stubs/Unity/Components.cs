@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         [SerializeField] Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
         [SerializeField] float m_Speed = 1;
-        readonly HashSet<string> triggers = new HashSet<string>();
         List<(string method, float delay)> pending = new List<(string, float)>();
         float clock;
         internal static readonly List<Animator> animating = new List<Animator>();
@@ -23,14 +22,14 @@ namespace UnityEngine
         }
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
             pending = events.TryGetValue(name, out var l) ? new List<(string, float)>(l) : new List<(string, float)>();
             clock = 0;
             if (pending.Count > 0 && !animating.Contains(this)) animating.Add(this);
         }
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        // A trigger acts at once, so none is left waiting to be reset.
+        public void ResetTrigger(string name) { }
         public void SetFloat(string name, float value) { }
-        void OnDisable() { pending.Clear(); triggers.Clear(); }
+        void OnDisable() => pending.Clear();
 
         internal static void Tick()
         {
