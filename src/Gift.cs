@@ -59,6 +59,7 @@ public class Gift : MonoBehaviour
     {
         opentime = Time.time;
         opening = true;
+        tapToCollect.gameObject.SetActive(false);
         StartCoroutine(Co_OpenGift());
     }
     IEnumerator Co_OpenGift()
@@ -99,7 +100,6 @@ public class Gift : MonoBehaviour
         BoxOpen.transform.localPosition = Box.transform.localPosition;
         Box.gameObject.SetActive(false);
         BoxOpen.gameObject.SetActive(true);
-        tapToCollect.gameObject.SetActive(false);
         // The int Range upper bound is exclusive, so the reward is 25 to 89 coins.
         int randCoins = Random.Range(25, 90);
         // Going through the setter, so the gain also counts toward the totals and is saved.

@@ -125,8 +125,8 @@ public class MusicController : MonoBehaviour {
         float pitch = 0.99f;
         AudioClip init = aus.clip;
         // Volume and pitch fall at half speed. If another clip starts meanwhile, pitch resets to 1
-        // so the new track isn't slowed.
-        while (vol > 0.02f || pitch == 1f)
+        // so the new track isn't slowed, and the fade ends.
+        while (vol > 0.02f && pitch != 1f)
         {
             _vol= Mathf.Clamp01(vol - Time.deltaTime/2);
             pitch = Mathf.Clamp01(pitch - Time.deltaTime/2);

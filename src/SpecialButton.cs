@@ -27,7 +27,7 @@ public class SpecialButton : MonoBehaviour
 	void OnEnable()
 	{
 		// With no ArrayControl yet, colour and icon keep their scene values.
-		if (ArrayControl.instance == null) return;
+		if (ArrayControl.instance == null) { current = fill.color; return; }
 		if (ArrayControl.instance.player.player.power.tipo == Autopilot.Type.Iman)
 		{
 			fill.color = blue;
@@ -45,6 +45,7 @@ public class SpecialButton : MonoBehaviour
 
 	void Update()
 	{
+		if (ArrayControl.instance == null) return;
 		fill.fillAmount = ArrayControl.instance.player.player.power.Remaining();
 		if (ArrayControl.instance.player.player.power.Remaining() == 0f)
 		{

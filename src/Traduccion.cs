@@ -57,6 +57,8 @@ public class Traduccion : MonoBehaviour
 
 	static public void ChangeLang()
 	{
+		// Texts of an unloaded scene are destroyed and compare equal to null.
+		traducciones.RemoveAll(t => t == null);
 		foreach (Traduccion t in traducciones)
 		{
 			t.Change();

@@ -194,12 +194,12 @@ public class JobTests : GameTest
         Run("press CoinShop", "wait 0.5", "press CloseCoinShop", "press Maps", "press CloseMaps", "wait 0.5");
         Assert.Contains("GiftReady: Your gift is ready!", Scr);
         Assert.Contains("Tap to open your gift", Run("press Gift") + Scr);
-        string s = Run("press GiftBox", "wait 2") + Scr;
+        string s = Run("press GiftBox", "press GiftBox", "wait 2") + Scr;
         int won = GC.monedas - 70;
         Assert.InRange(won, 25, 89);
         Assert.Contains("Prize: +" + won, s);
         Assert.Contains("gift_open", s);
-        Assert.Contains("gift p1 " + won + " coins", ServerLog);
+        Assert.Single(h.server.Log, l => l == "gift p1 " + won + " coins");
         Assert.InRange(GC.nextreward - GC.servertime, 290, 300);
         Assert.Contains("PlayLabel", Run("press GiftBox") + Scr);
         Assert.Equal("i:" + GC.monedas, Pref("monedas"));
