@@ -47,7 +47,7 @@ public class BannerPremio : MonoBehaviour {
         TimeSpan ts = TimeSpan.FromSeconds(seconds);
 
         if (seconds >= 36000f) {
-            return string.Format("{0:D2}h:{1:D2}m:{2:D2}s", ts.Hours, ts.Minutes, ts.Seconds);
+            return string.Format("{0:D2}h:{1:D2}m:{2:D2}s", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
         } else if (seconds >= 3600f) {
             return string.Format("{0:D1}h:{1:D2}m:{2:D2}s", ts.Hours, ts.Minutes, ts.Seconds);
         } else if (seconds >= 600f) {

@@ -52,7 +52,7 @@ public class Banners : MonoBehaviour {
 
             // Without a server connection the coins banner is not shown; only an inactive client
             // is asked to register, so later passes do not repeat it.
-            if (APICom.instance.status != APICom.Status.Connected && GameController.instance.nextreward == 0)
+            if (APICom.instance.status != APICom.Status.Connected || GameController.instance.nextreward == 0)
             {
                 if (APICom.instance.status == APICom.Status.Inactive)
                 {

@@ -110,7 +110,7 @@ public class CurvasProgreso {
         float tlv2 = 1f;
         float tlv3 = 1f;
 
-        if (agarre.countN > 4) {
+        if (agarre.countN > 4 && agarre.countN <= 7) {
             tlv2 *= 1.5f;
             tlv3 *= 2.5f;
 
@@ -252,23 +252,23 @@ public class CurvasProgreso {
 
         // The last three checks use the same terms as this sum, so Ninguno only comes back if the
         // random value lands exactly on the rounded end.
-        float sum = (tiempo_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante);
+        float sum = (monedas_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante);
 
         float valor = Random.Range(0f, sum);
 
-        if (valor <= tiempo_ * monedas) {
+        if (valor <= monedas_ * monedas) {
             return Premio.Type.Moneda;
         }
 
-        if (valor <= (tiempo_ * monedas) + (diamantes_ * tiempo)) {
+        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo)) {
             return Premio.Type.Tiempo;
         }
 
-        if (valor <= (tiempo_ * monedas) + (diamantes_ * tiempo) + cofre) {
+        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo) + cofre) {
             return Premio.Type.Cofre;
         }
 
-        if (valor <= (tiempo_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante)) {
+        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante)) {
             return Premio.Type.Diamante;
         }
 

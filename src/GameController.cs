@@ -246,18 +246,17 @@ public class GameController : MonoBehaviour
             if (posLine == 0)
                 posLine = -10;
 
-            // Half a spacing is subtracted before the multiply, so the result is not half a
-            // spacing below the height. With spacing 2 and maxAltura 10 it lands at (10 - 1) * 2 =
-            // 18.
-            posLine = posLine - 0.5f * ArrayControl.instance.distanciaAgarres.y;
-            lineaRecord.position = new Vector3(lineaRecord.position.x, posLine * ArrayControl.instance.distanciaAgarres.y, lineaRecord.position.z);
+            // Half a spacing below the height. With spacing 2 and maxAltura 10 it lands at
+            // 10 * 2 - 1 = 19.
+            posLine = posLine * ArrayControl.instance.distanciaAgarres.y - 0.5f * ArrayControl.instance.distanciaAgarres.y;
+            lineaRecord.position = new Vector3(lineaRecord.position.x, posLine, lineaRecord.position.z);
 
             int v = totalPartidas;
             // Avoids a divide by zero on the first run.
             if (v == 0)
                 v++;
 
-            // Unlike the record line, this value is already in world units. For example
+            // Like the record line, this value is in world units. For example
             // totalAltura 50, spacing 2 and 4 runs give 25, which floors to 25.5.
             posLine = totalAltura * ArrayControl.instance.distanciaAgarres.y / v;
             if (posLine < 5)
@@ -269,8 +268,8 @@ public class GameController : MonoBehaviour
             if (posLine < 1)
                 posLine = -10;
 
-            posLine = posLine - 0.5f * ArrayControl.instance.distanciaAgarres.y;
-            lineaDia.position = new Vector3(lineaDia.position.x, posLine * ArrayControl.instance.distanciaAgarres.y, lineaDia.position.z);
+            posLine = posLine * ArrayControl.instance.distanciaAgarres.y - 0.5f * ArrayControl.instance.distanciaAgarres.y;
+            lineaDia.position = new Vector3(lineaDia.position.x, posLine, lineaDia.position.z);
 
             // Stored only after the end-of-run block, which relies on comparing the new value with
             // the old _inGame.

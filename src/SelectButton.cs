@@ -33,10 +33,10 @@ public class SelectButton : MonoBehaviour
 	/// </summary>
 	public void Undefined()
 	{
-		if(!buy.activeSelf && !select.activeSelf) 
+		if(!buy.activeSelf && !select.activeSelf && !selected.activeSelf) 
 		return;
-		// A new target stops a fade running in the other direction at its next loop check, because
-		// its val comparison no longer holds.
+		// A new state stops the fade still running, so two fades never fight over val and color.
+		StopAllCoroutines();
 		change = true;
 		target = 0;
 		StartCoroutine(Co_Undefined());
@@ -46,6 +46,7 @@ public class SelectButton : MonoBehaviour
 	{
 		if(select.activeSelf || selected.activeSelf) 
 		return;
+		StopAllCoroutines();
 		change = true;
 		target = 1;
 		StartCoroutine(Co_Select());
@@ -54,6 +55,7 @@ public class SelectButton : MonoBehaviour
 	{
 		if(buy.activeSelf) 
 		return;
+		StopAllCoroutines();
 		change = true;
 		target = 1;
 		StartCoroutine(Co_Buy());

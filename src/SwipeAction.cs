@@ -20,6 +20,6 @@ public struct SwipeAction
     public override string ToString()
     {
         // The format indices are out of order: {5} is delta and {4} is duration.
-        return string.Format("[SwipeAction: {0}, From {1}, To {2}, Delta {3}, LastDelta {5}, Time {4:0.00}s]", direction, rawDirection, startPosition, endPosition, duration, delta);
+        return string.Format("[SwipeAction: {0}, From {1}, To {2}, Delta {3}, LastDelta {5}, Time {4:0.00}s]", direction, startPosition, endPosition, rawDirection, duration, delta);
     }
 }
