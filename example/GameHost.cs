@@ -39,7 +39,6 @@ public class GameHost
         Out = output ?? Console.WriteLine;
         Engine.Reset();
         Social.Reset();
-        Traduccion.traducciones.Clear();
         Traduccion.init = false;
         BotonChallenge.instance = null;
         Engine.Log = Print;
