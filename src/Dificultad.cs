@@ -106,44 +106,44 @@ public class CurvasProgreso {
 
         TestIncremento(level);
 
-        float tlv1 = 1f;
-        float tlv2 = 1f;
-        float tlv3 = 1f;
+        float factorNormal = 1f;
+        float factorRompible = 1f;
+        float factorGiratorio = 1f;
 
         if (agarre.countN > 4 && agarre.countN <= 7) {
-            tlv2 *= 1.5f;
-            tlv3 *= 2.5f;
+            factorRompible *= 1.5f;
+            factorGiratorio *= 2.5f;
 
         } else if (agarre.countN > 7) {
-            tlv2 *= 2.5f;
-            tlv3 *= 3.5f;
+            factorRompible *= 2.5f;
+            factorGiratorio *= 3.5f;
         }
 
         if (agarre.countF > 1) {
-            tlv1 *= 2f;
+            factorNormal *= 2f;
         }
 
         // With more than two rotating holds both this block and the next apply, so normal weight
         // goes up by 100 and rotating weight drops by a factor of 1000.
         if (agarre.countG > 2) {
-            tlv1 *= 10f;
-            tlv3 *= 0.01f;
+            factorNormal *= 10f;
+            factorGiratorio *= 0.01f;
 
         }
         
         if (agarre.countG > 1) {
-            tlv1 *= 10f;
-            tlv3 *= 0.1f;
+            factorNormal *= 10f;
+            factorGiratorio *= 0.1f;
 
         } else if (agarre.countG > 0) {
-            tlv1 *= 2f;
+            factorNormal *= 2f;
         }
 
-        float tNormal = tlv1 * normal.Evaluate(level / maxLimit);
+        float tNormal = factorNormal * normal.Evaluate(level / maxLimit);
         // Here incremento only increases the rotating weight, not the level used to read the
         // curves.
-        float tGiratorio = tlv3 * giratorio.Evaluate(level / maxLimit) * incremento;
-        float tRompible = tlv2 * rompible.Evaluate(level / maxLimit);
+        float tGiratorio = factorGiratorio * giratorio.Evaluate(level / maxLimit) * incremento;
+        float tRompible = factorRompible * rompible.Evaluate(level / maxLimit);
         float tFake = vacio.Evaluate(level / maxLimit) * scarcity;
 
         float sum = tNormal + tGiratorio + tRompible;
@@ -208,8 +208,7 @@ public class CurvasProgreso {
         if (ArrayControl.instance.dificultad.generacionAgarres.itemsChance.Evaluate(result) * factor > Random.value) {
             // The first three lines never get a pickup.
             if (agarre.agarre.linea > 2) {
-                Premio.Type set = GetPremioType(agarre);
-                return set;
+                return GetPremioType(agarre);
             }
             else {
                 return Premio.Type.Ninguno;
@@ -229,30 +228,30 @@ public class CurvasProgreso {
         float diamantes_ = 1f;
 
         if (agarre.agarre.lastD > 30) {
-            tiempo_ *= 1.5f;
+            diamantes_ *= 1.5f;
         }
         if (agarre.agarre.lastC > 10) {
             monedas_ *= 1.5f;
         }
         if (agarre.agarre.lastT > 15) {
-            diamantes_ *= 6f;
+            tiempo_ *= 6f;
         }
         else if (agarre.agarre.lastT > 15) {
-            diamantes_ *= 1.4f;
+            tiempo_ *= 1.4f;
         }
         else if (agarre.agarre.lastT > 10) {
-            diamantes_ *= 1.2f;
+            tiempo_ *= 1.2f;
         }
         else if (agarre.agarre.lastT < 5) {
-            diamantes_ *= 0.5f;
+            tiempo_ *= 0.5f;
         }
         if (agarre.agarre.lastT < 3) {
-            diamantes_ *= 0.01f;
+            tiempo_ *= 0.01f;
         }
 
         // The last three checks use the same terms as this sum, so Ninguno only comes back if the
         // random value lands exactly on the rounded end.
-        float sum = (monedas_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante);
+        float sum = (monedas_ * monedas) + (tiempo_ * tiempo) + cofre + (diamantes_ * diamante);
 
         float valor = Random.Range(0f, sum);
 
@@ -260,15 +259,15 @@ public class CurvasProgreso {
             return Premio.Type.Moneda;
         }
 
-        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo)) {
+        if (valor <= (monedas_ * monedas) + (tiempo_ * tiempo)) {
             return Premio.Type.Tiempo;
         }
 
-        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo) + cofre) {
+        if (valor <= (monedas_ * monedas) + (tiempo_ * tiempo) + cofre) {
             return Premio.Type.Cofre;
         }
 
-        if (valor <= (monedas_ * monedas) + (diamantes_ * tiempo) + cofre + (tiempo_ * diamante)) {
+        if (valor <= (monedas_ * monedas) + (tiempo_ * tiempo) + cofre + (diamantes_ * diamante)) {
             return Premio.Type.Diamante;
         }
 
