@@ -90,7 +90,7 @@ public class BotonEscenarios : MonoBehaviour {
                         if (i <= 3) position = 0f;
                         if (i > (childCount - 3)) position = 1f;
                         if (GameController.instance.escenarios.random) position = 1f; //Forced bottom
-                        else position = (float)i / (float)childCount;
+                        else position = (float)i / childCount;
                         StartCoroutine(Co_Center(position));
                     }
                 }

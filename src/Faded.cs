@@ -40,10 +40,9 @@ public class Faded : MonoBehaviour {
     }
 
     void Update() {
-        float line = 1;
         // Phase in 0..1 repeats every second; the 5 offset keeps it from going negative early on,
         // since C# % keeps the sign.
-        float value = (5f + Time.time - initTime) / line % 1f;
+        float value = (5f + Time.time - initTime) % 1f;
 
         if (prevtime < s1 && value > s1) {
             aud.clip = flip;
@@ -82,8 +81,7 @@ public class Faded : MonoBehaviour {
     public bool IsUsable(float time) {
         if (ArrayControl.instance.player.player.power.IsActive() && ArrayControl.instance.player.player.power.tipo == Autopilot.Type.Climb) return true;
 
-        float line = 1;
-        float value = (5f + Time.time - initTime + time) / line % 1f;
+        float value = (5f + Time.time - initTime + time) % 1f;
         float currValue = curva.Evaluate(value);
         return currValue > agarrable;
     }

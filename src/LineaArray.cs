@@ -98,13 +98,13 @@ public class LineaArray
         // Each of the four side slots is filled independently with chance atrezzoLateral. For
         // example, 0.25 gives about one decoration per line.
         if (Random.Range(0f, 1f) > probCampo)
-            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(-((int)(ArrayControl.instance.ancho / 2) + offset + 2) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
+            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(-(ArrayControl.instance.ancho / 2 + offset + 2) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
         if (Random.Range(0f, 1f) > probCampo)
-            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(-((int)(ArrayControl.instance.ancho / 2) + offset + 4) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
+            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(-(ArrayControl.instance.ancho / 2 + offset + 4) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
         if (Random.Range(0f, 1f) > probCampo)
-            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(((int)(ArrayControl.instance.ancho / 2) + offset + 4) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
+            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3((ArrayControl.instance.ancho / 2 + offset + 4) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
         if (Random.Range(0f, 1f) > probCampo)
-            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3(((int)(ArrayControl.instance.ancho / 2) + offset + 2) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
+            extras.Add(PoolManager.SpawnRandom(prefijo, new Vector3((ArrayControl.instance.ancho / 2 + offset + 2) * ArrayControl.instance.distanciaAgarres.x, lastLine * ArrayControl.instance.distanciaAgarres.y, 0)) as AgarrePool);
 
         //Relleno la lista de agarres con los datos de la parrilla paralela
         for (int i = 0; i < ArrayControl.instance.ancho; i++)

@@ -29,7 +29,7 @@ public class Premio : PoolItem {
         {
             // A time pickup shrinks with height: minus 1 second per 350 lines, capped at 2. For
             // example, valor 5 at line 700 gives 3 seconds.
-            float time = ((float)valor) - Mathf.Clamp( ArrayControl.instance.player.line / 350f, 0f, 2f);
+            float time = valor - Mathf.Clamp( ArrayControl.instance.player.line / 350f, 0f, 2f);
             // Total time is kept between 0 and maxTime.
             GameController.instance.tiempo = Mathf.Clamp(GameController.instance.tiempo + time, 0, GameController.instance.maxTime);
         }
@@ -37,10 +37,10 @@ public class Premio : PoolItem {
             GameController.instance.monedas+=10;
         if (tipo == Type.Diamante)
             GameController.instance.diamantes++;
-        StartCoroutine(Get2(iman));
+        StartCoroutine(Co_Get(iman));
     }
 
-    IEnumerator Get2(bool iman)
+    IEnumerator Co_Get(bool iman)
     {
         picked = true;
         GetComponent<AudioSource>().Play();

@@ -58,13 +58,12 @@ public class Rompible : MonoBehaviour {
     }
 
     void Update () {
-        var newtime = tiempoCiclo;
         if ((ArrayControl.instance.player.player.power.tipo == Autopilot.Type.Climb || ArrayControl.instance.player.player.power.tipo == Autopilot.Type.Fly) && ArrayControl.instance.player.player.power.IsActive())
         {
 
         }
         else
-            intensidad = intensidad + (Time.deltaTime / newtime) * (1 - intensidadInicial);
+            intensidad = intensidad + (Time.deltaTime / tiempoCiclo) * (1 - intensidadInicial);
         mat.SetFloat("_intensidad", intensidad);
         // The hold breaks only when the side buffer is empty.
         if (intensidad > 1 && ArrayControl.instance.buffer.side.Count == 0)

@@ -174,7 +174,7 @@ public class Shop : MonoBehaviour
 			instancias[cur].transform.localPosition = new Vector3(0, 0, (-1 + Mathf.Abs(instancias[cur].transform.position.x)) * 2);
 			// Progress runs from 0 on the first step to 0.95 on the last when there are 20 steps.
 			// The curve turns this into the growing delay.
-			float delay = GameController.instance.sorteoTiming.Evaluate(1 - (float)count / (float)initcount);
+			float delay = GameController.instance.sorteoTiming.Evaluate(1 - (float)count / initcount);
 			GameController.instance.audios.TapSorteo();
 			yield return new WaitForSeconds(delay);
 			count--;

@@ -56,7 +56,7 @@ namespace UnityEngine.UI.Extensions
 			Vector3 offset;
 			// Spacing is in hundredths of the font size: spacing 10 at fontSize 40 adds 4 units
 			// per letter.
-			float letterOffset = this.spacing * (float)text.fontSize / 100f;
+			float letterOffset = this.spacing * text.fontSize / 100f;
 			float alignmentFactor = 0f;
 			int glyphIdx = 0;
 			switch (text.alignment)
@@ -82,7 +82,7 @@ namespace UnityEngine.UI.Extensions
 				string line = lines[i];
 				// Centred and right lines move back by half or all of the added width; five
 				// letters at offset 4 centred move back 8.
-				float lineOffset = (float)(line.Length - 1) * letterOffset * alignmentFactor;
+				float lineOffset = (line.Length - 1) * letterOffset * alignmentFactor;
 				for (int j = 0; j < line.Length; j++)
 				{
 					// Each glyph is six vertices, two triangles, in the stream from
@@ -105,7 +105,7 @@ namespace UnityEngine.UI.Extensions
 					UIVertex vert4 = verts[idx4];
 					UIVertex vert5 = verts[idx5];
 					UIVertex vert6 = verts[idx6];
-					offset = Vector3.right * (letterOffset * (float)j - lineOffset);
+					offset = Vector3.right * (letterOffset * j - lineOffset);
 					vert1.position += offset;
 					vert2.position += offset;
 					vert3.position += offset;

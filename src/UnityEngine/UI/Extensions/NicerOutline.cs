@@ -112,7 +112,7 @@ namespace UnityEngine.UI.Extensions
 				{
 					// Integer maths scales the shadow alpha by the vertex alpha: 128 * 200 / 255
 					// gives 100.
-					shadowColor.a = (byte)((int)shadowColor.a * (int)verts[i].color.a / 255);
+					shadowColor.a = (byte)(shadowColor.a * verts[i].color.a / 255);
 				}
 				vertex.color = shadowColor;
 				verts[i] = vertex;
@@ -143,7 +143,7 @@ namespace UnityEngine.UI.Extensions
 			{
 				// Under best fit the distance scales with the size actually used: 30 used with a
 				// max of 31 gives 1.
-				scale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize - 1);
+				scale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (text.resizeTextMaxSize - 1);
 			}
 			float x = this.effectDistance.x * scale;
 			float y = this.effectDistance.y * scale;
