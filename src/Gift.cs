@@ -69,25 +69,25 @@ public class Gift : MonoBehaviour
         // it snaps back to its starting position.
         while (opentime + timeToOpen > Time.time)
         {
-            Vector3 rand = Random.insideUnitCircle * desplazamiento;
-            Vector3 rand2 = Vector3.zero;
-            rand.z = initpos.z;
-            rand2.z = Random.Range(-rotacion, rotacion);
+            Vector3 randPos = Random.insideUnitCircle * desplazamiento;
+            Vector3 randRot = Vector3.zero;
+            randPos.z = initpos.z;
+            randRot.z = Random.Range(-rotacion, rotacion);
 
-            Box.transform.localPosition = Vector3.Lerp(Box.transform.localPosition, rand, fuerza);
-            Box.transform.localRotation = Quaternion.Slerp(Box.transform.localRotation, Quaternion.Euler(rand2), fuerza);
+            Box.transform.localPosition = Vector3.Lerp(Box.transform.localPosition, randPos, fuerza);
+            Box.transform.localRotation = Quaternion.Slerp(Box.transform.localRotation, Quaternion.Euler(randRot), fuerza);
 
 
             yield return new WaitForEndOfFrame();
         }
 
 
-        Vector3 rand3 = Random.insideUnitCircle * desplazamiento / 3f;
-        Vector3 rand4 = Vector3.zero;
-        rand4.z = Random.Range(-rotacion, rotacion) / 3f;
+        Vector3 smallPos = Random.insideUnitCircle * desplazamiento / 3f;
+        Vector3 smallRot = Vector3.zero;
+        smallRot.z = Random.Range(-rotacion, rotacion) / 3f;
 
-        Box.transform.localPosition = Vector3.Lerp(Box.transform.localPosition, rand3, fuerza);
-        Box.transform.localRotation = Quaternion.Slerp(Box.transform.localRotation, Quaternion.Euler(rand4), fuerza);
+        Box.transform.localPosition = Vector3.Lerp(Box.transform.localPosition, smallPos, fuerza);
+        Box.transform.localRotation = Quaternion.Slerp(Box.transform.localRotation, Quaternion.Euler(smallRot), fuerza);
 
 
         yield return new WaitForEndOfFrame();

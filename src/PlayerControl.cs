@@ -43,12 +43,12 @@ public class PlayerControl {
         if (player.active || player.fail || !GameController.instance.inGame)
             return false;
         //cogemos la matriz de linea siguiente en la parrilla
-        LineaArray line = ArrayControl.instance.parrilla[this.line + 1];
+        LineaArray lineaSiguiente = ArrayControl.instance.parrilla[this.line + 1];
         //si tenemos que ir a la izquierda
         if (left)
         {
             //comprobamos que la posicion x - 1 no sea menos que 0 y que esta en la posicion no este vacia
-            if (spot > 0 && line.agarres[spot-1].tipo != Agarre.Type.Vacio && line.agarres[spot-1].IsUsable(this.animTime))
+            if (spot > 0 && lineaSiguiente.agarres[spot-1].tipo != Agarre.Type.Vacio && lineaSiguiente.agarres[spot-1].IsUsable(this.animTime))
             {
                 //llamamos al metodo salir de la posicion actual
                 ArrayControl.instance.parrilla[this.line].agarres[spot].Sale();
@@ -75,10 +75,10 @@ public class PlayerControl {
         }
         else
         {
-            //calculamos la siguiente posicion a la derecha
-            int next = ArrayControl.instance.ancho - 1;
+            //calculamos la ultima posicion a la derecha
+            int ultimaColumna = ArrayControl.instance.ancho - 1;
             
-            if (spot < next && line.agarres[spot+1].tipo != Agarre.Type.Vacio && line.agarres[spot + 1].IsUsable(this.animTime))
+            if (spot < ultimaColumna && lineaSiguiente.agarres[spot+1].tipo != Agarre.Type.Vacio && lineaSiguiente.agarres[spot + 1].IsUsable(this.animTime))
             {
                 //llamamos al metodo salir de la posicion actual
                 ArrayControl.instance.parrilla[this.line].agarres[spot].Sale();
