@@ -212,7 +212,8 @@ public class GameHost
     {
         if (h.tipo == Agarre.Type.Vacio || h.item == null) return " . ";
         string k = h.tipo.ToString().Substring(0, 1);
-        if (h.tipo == Agarre.Type.Giratorio && h.item.GetComponent<Faded>().currValue <= 0.1f) k = "g";
+        Faded faded = h.item.GetComponent<Faded>();
+        if (h.tipo == Agarre.Type.Giratorio && faded.currValue <= faded.agarrable) k = "g";
         return " " + k + (h.item.premio == null ? " " : "mtcd"[(int)h.item.premio.tipo].ToString());
     }
 

@@ -251,14 +251,14 @@ public class GameController : MonoBehaviour
             posLine = posLine * ArrayControl.instance.distanciaAgarres.y - 0.5f * ArrayControl.instance.distanciaAgarres.y;
             lineaRecord.position = new Vector3(lineaRecord.position.x, posLine, lineaRecord.position.z);
 
-            int v = totalPartidas;
+            int partidas = totalPartidas;
             // Avoids a divide by zero on the first run.
-            if (v == 0)
-                v++;
+            if (partidas == 0)
+                partidas++;
 
             // Like the record line, this value is in world units. For example
             // totalAltura 50, spacing 2 and 4 runs give 25, which floors to 25.5.
-            posLine = totalAltura * ArrayControl.instance.distanciaAgarres.y / v;
+            posLine = totalAltura * ArrayControl.instance.distanciaAgarres.y / partidas;
             if (posLine < 5)
                 posLine = -10;
             posLine = Mathf.Floor(posLine) + 0.5f;
@@ -386,10 +386,10 @@ public class GameController : MonoBehaviour
         InterfaceControl.instance.MainMenu(true);
         lineaRecord.position = new Vector3(lineaRecord.position.x, this.maxAltura * ArrayControl.instance.distanciaAgarres.y, lineaRecord.position.z);
 
-        int v = totalPartidas;
-        if (v == 0)
-            v++;
-        lineaMedia.position = new Vector3(lineaMedia.position.x, totalAltura * ArrayControl.instance.distanciaAgarres.y / v, lineaMedia.position.z);
+        int partidas = totalPartidas;
+        if (partidas == 0)
+            partidas++;
+        lineaMedia.position = new Vector3(lineaMedia.position.x, totalAltura * ArrayControl.instance.distanciaAgarres.y / partidas, lineaMedia.position.z);
         lineaDia.position = new Vector3(lineaDia.position.x, maxDia * ArrayControl.instance.distanciaAgarres.y, lineaDia.position.z);
         // Sets the marker lines through the setter; because _inGame already starts false, no
         // end-of-run work runs.

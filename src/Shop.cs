@@ -162,10 +162,10 @@ public class Shop : MonoBehaviour
 		{
 			instancias[cur].transform.parent.localScale = Vector3.zero;
 
-			int temp = cur;
+			int anterior = cur;
 			cur = pendientes[Random.Range(0, pendientes.Count)];
 			// The Count guard prevents an endless loop when only one index exists.
-			while (pendientes.Count > 1 && cur == temp)
+			while (pendientes.Count > 1 && cur == anterior)
 				cur = pendientes[Random.Range(0, pendientes.Count)];
 
 			podio.position = new Vector3(-cur * separacion, 0, 0);
@@ -411,14 +411,14 @@ public class Shop : MonoBehaviour
 		int pos = 0, initialpos = 0;
 		foreach (var item in characters)
 		{
-			Transform temps = Instantiate(soporte);
-			temps.position = new Vector3(pos * separacion, -10, 7);
-			temps.parent = podio;
+			Transform stand = Instantiate(soporte);
+			stand.position = new Vector3(pos * separacion, -10, 7);
+			stand.parent = podio;
 
 			Character temp = Instantiate(item);
-			temp.transform.parent = temps;
+			temp.transform.parent = stand;
 			temp.transform.localPosition = Vector3.zero;
-			temp.soporte = temps.GetComponent<Soporte>();
+			temp.soporte = stand.GetComponent<Soporte>();
 
 			Animator anim = temp.GetComponent<Animator>();
 			anim.SetTrigger("Shop");
@@ -433,12 +433,12 @@ public class Shop : MonoBehaviour
 			Player player = item.GetComponent<Player>();
 
 			// The alias is shown only on iOS, and only when one is set.
-			temps.GetComponent<Soporte>().Display(item.alias != string.Empty && is_IOS ? item.alias : item._name, player.power.tipo, item.owned);
+			stand.GetComponent<Soporte>().Display(item.alias != string.Empty && is_IOS ? item.alias : item._name, player.power.tipo, item.owned);
 
 			if(sorteo)
 			{
 				// During a draw every stand starts hidden, and CO_Sorteo shows them one at a time.
-				temps.localScale = Vector3.zero;
+				stand.localScale = Vector3.zero;
 			}
 
 
@@ -490,20 +490,20 @@ public class Shop : MonoBehaviour
 	/// </summary>
 	public void CO_Sortea()
 	{
-		List<Character> characters = new List<Character>();
+		List<Character> candidatos = new List<Character>();
 
 		foreach (var item in this.characters)
 		{
 			if (!item.owned)
 			{
-				characters.Add(item);
+				candidatos.Add(item);
 			}
 		}
-		int RandomLootbox = Random.Range(0, characters.Count);
-		if (characters.Count > 0)
+		int RandomLootbox = Random.Range(0, candidatos.Count);
+		if (candidatos.Count > 0)
 		{
-			characters[RandomLootbox].Get();
-			active = characters[RandomLootbox];
+			candidatos[RandomLootbox].Get();
+			active = candidatos[RandomLootbox];
 			APICom.instance.EarnChar(active._name);
 		}
 	}
@@ -514,22 +514,22 @@ public class Shop : MonoBehaviour
 	/// </summary>
 	public void Challenge()
 	{
-		List<Character> characters = new List<Character>();
+		List<Character> candidatos = new List<Character>();
 
 		foreach (var item in this.characters)
 		{
 			if (!item.owned)
 			{
-				characters.Add(item);
+				candidatos.Add(item);
 			}
 		}
-		int RandomLootbox = Random.Range(0, characters.Count);
-		if (characters.Count > 0)
+		int RandomLootbox = Random.Range(0, candidatos.Count);
+		if (candidatos.Count > 0)
 		{
 			if (_active != null) Destroy(active.gameObject);
-			_active = characters[RandomLootbox];
+			_active = candidatos[RandomLootbox];
 			SetActiveChar(_active._name);
-			GameObject temp = Instantiate(characters[RandomLootbox].gameObject);
+			GameObject temp = Instantiate(candidatos[RandomLootbox].gameObject);
 			_active = temp.GetComponent<Character>();
 			ArrayControl.instance.player.player = _active.GetComponent<Player>();
 			ArrayControl.instance.player.Restart();
