@@ -9,7 +9,7 @@ public class Player : MonoBehaviour {
     public bool fail;
     public Autopilot power;
     public GameObject[] aActivar;
-    float rnd;
+    float blend;
 
     void Awake()
     {
@@ -20,13 +20,13 @@ public class Player : MonoBehaviour {
         
     }
 
-    float RandAnim()
+    float NextBlend()
     {
-        // Alternates the Blend value between 0.5 and 1 on successive moves.
-        rnd += 0.5f;
-        if (rnd > 1f)
-            rnd = 0f;
-        return rnd;
+        // Steps the Blend value through 0.5, 1 and 0 on successive moves.
+        blend += 0.5f;
+        if (blend > 1f)
+            blend = 0f;
+        return blend;
     }
 
     public void SetLeft()
@@ -34,7 +34,7 @@ public class Player : MonoBehaviour {
         ResetTriggers();
         if (!fail)
         {
-            anim.SetFloat("Blend", RandAnim());
+            anim.SetFloat("Blend", NextBlend());
             anim.SetTrigger("Left");
             GameController.instance.audios.Esfuerzo();
         }        
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour {
         ResetTriggers();
         if (!fail)
         {
-            anim.SetFloat("Blend", RandAnim());
+            anim.SetFloat("Blend", NextBlend());
             anim.SetTrigger("Right");
             GameController.instance.audios.Esfuerzo();
         }
