@@ -11,12 +11,6 @@ namespace GooglePlayGames
     }
 }
 
-namespace GooglePlayGames.BasicApi
-{
-    // Only here so that the scripts' `using GooglePlayGames.BasicApi;` finds the namespace.
-    internal static class NamespaceMarker { }
-}
-
 namespace GooglePlayGames.BasicApi.Events
 {
     public class EventsClient
