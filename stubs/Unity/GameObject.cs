@@ -13,15 +13,13 @@ namespace UnityEngine
         internal bool prefab;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             transform.go = this;
             comps.Add(transform);
             Engine.objects.Add(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         public bool activeSelf => _active;

@@ -52,14 +52,13 @@ namespace UnityEngine.UI
     }
 
     // A triangle stream (three vertices a triangle).
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> stream = new List<UIVertex>();
         public void Clear() => stream.Clear();
         public void GetUIVertexStream(List<UIVertex> output) { output.Clear(); output.AddRange(stream); }
         public void AddUIVertexTriangleStream(List<UIVertex> verts) => stream.AddRange(verts);
         public void AddUIVertexQuad(UIVertex[] q) { stream.Add(q[0]); stream.Add(q[1]); stream.Add(q[2]); stream.Add(q[2]); stream.Add(q[3]); stream.Add(q[0]); }
-        public void Dispose() { }
     }
 
     // At the end of a frame each active dirty Graphic builds a plain mesh, passes it through the enabled
